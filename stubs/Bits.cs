@@ -21,13 +21,25 @@ namespace System.Net.BITS
         }
 
         /// <summary>
-        /// Starts the transfer of each file in the background, as BITS does.
+        /// Starts the transfer of each file in the background, as BITS does. A failed transfer
+        /// ends quietly, as a BITS job in error does not stop the program.
         /// </summary>
         public void Resume()
         {
             foreach (KeyValuePair<string, string> file in Files)
             {
-                new WebClient().DownloadFileAsync(new Uri(file.Key), file.Value);
+                string remote = file.Key;
+                string local = file.Value;
+                System.Threading.ThreadPool.QueueUserWorkItem(state =>
+                {
+                    try
+                    {
+                        new WebClient().DownloadFile(remote, local);
+                    }
+                    catch (WebException)
+                    {
+                    }
+                });
             }
         }
     }
