@@ -627,8 +627,6 @@ namespace myIPtool
 
         public void myPingGWbtn_Click()
         {
-            // Setting the flag first means the start test below depends only on speedStopped.
-            pingCancelled = true;
             // The ping goes to the gateway text shown in the main window for its selected adapter.
             if (form1.isMediaConnected(form1.selectedAdapter))
             {
@@ -648,8 +646,6 @@ namespace myIPtool
 
         private void pingURLbtn_Click(object sender, EventArgs e)
         {
-            // As with the gateway button, only speedStopped decides whether a ping starts.
-            pingCancelled = true;
             if ((pingCancelled) && (speedStopped))
             {
                 logWindow.Text = "Pinging " + pingURLbox.Text + " with 32 bytes of data:" + Environment.NewLine;
@@ -659,7 +655,6 @@ namespace myIPtool
 
         private void pingURLbox_KeyDown(object sender, KeyEventArgs e)
         {
-            pingCancelled = true;
             // KeyValue 13 is Enter.
             if ((pingCancelled) && (speedStopped) && (e.KeyValue == 13))
             {
@@ -817,8 +812,8 @@ namespace myIPtool
             }
             else
             {
-                // A count of 0 means ping continuously. The loop only ends when Ctrl+C or another
-                // start handler sets pingCancelled.
+                // A count of 0 means ping continuously. The loop only ends when Ctrl+C sets
+                // pingCancelled.
                 while (true)
                 {
                     if (pingCancelled)
@@ -853,8 +848,8 @@ namespace myIPtool
                 logWindow.Text += Environment.NewLine + "Ping statistics for " + pingDestination + ":" + Environment.NewLine
                 + "     Packets: Sent = " + packetsSent + ", Received = " + packetsRxd + ", Lost = " + packetsLost
                 + " (" + percentLost + "% loss)," + Environment.NewLine + "Approximate round trip times in milli-seconds:" + Environment.NewLine
-                + "     Minimum = " + tripTimes.Min().ToString("#") + "ms, Maximum = "
-                + tripTimes.Max().ToString("#") + "ms, Average = " + tripTimes.Average().ToString("#.##") + "ms";
+                + "     Minimum = " + tripTimes.Min().ToString("0") + "ms, Maximum = "
+                + tripTimes.Max().ToString("0") + "ms, Average = " + tripTimes.Average().ToString("0.##") + "ms";
             }
             else
             {
@@ -876,7 +871,7 @@ namespace myIPtool
         {
             Manager bitsManager = new Manager();
             Job myFile = new Job("Simple Job");
-            myFile.Files.Add("http://www.someplace.com/download/file.zip", "c:\file.zip");
+            myFile.Files.Add("http://www.someplace.com/download/file.zip", @"c:\file.zip");
             bitsManager.Jobs.Add(myFile);
             myFile.Resume();
         }

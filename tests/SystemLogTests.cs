@@ -76,6 +76,7 @@ namespace myIPtool.Tests
             Assert.StartsWith("Pinging 127.0.0.1 with 32 bytes of data:", text);
             Assert.Contains("Reply from 127.0.0.1: bytes=32 time=", text);
             Assert.Contains("Sent = 4, Received = 4, Lost = 0 (0% loss)", text);
+            Assert.Contains("Minimum = 0ms, Maximum = 0ms, Average = 0ms", text);
         }
 
         [Fact]
@@ -109,6 +110,27 @@ namespace myIPtool.Tests
             log.Close();
             Assert.False(log.Visible);
             Assert.True(main.pingGWbtn.Enabled);
+        }
+
+        [Fact]
+        public void NoPingStartsWhileOneRunsAndCtrlCStopsContinuousPing()
+        {
+            SystemLog log = OpenLog();
+            Find<NumericUpDown>(log, "pingCountUpDown").Value = 0;
+            Find<IPAddressControl>(log, "pingAddressControl").Text = "127.0.0.1";
+            Find<Button>(log, "pingIPbtn").PerformClick();
+            PumpUntil(() => log.MainText.Text.Contains("Reply from"));
+
+            Find<TextBox>(log, "pingURLbox").Text = "localhost";
+            Find<Button>(log, "pingURLbtn").PerformClick();
+            Press(Find<TextBox>(log, "pingURLbox"), Keys.Enter);
+            Find<Button>(log, "pingGWbtn").PerformClick();
+            Assert.False(log.pingCancelled);
+            Assert.StartsWith("Pinging 127.0.0.1 with", log.MainText.Text);
+
+            Press(log, Keys.Control | Keys.C);
+            PumpUntil(() => log.MainText.Text.Contains("Ping statistics for 127.0.0.1:"));
+            Assert.DoesNotContain("Pinging localhost", log.MainText.Text);
         }
 
         [Fact]
@@ -157,6 +179,42 @@ namespace myIPtool.Tests
             Assert.Equal(3000, SystemLog.DownloadFile(source, copy));
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(copy));
             Assert.Equal(0, SystemLog.DownloadFile(source + ".missing", copy));
+        }
+
+        [Fact]
+        public void BitsTestDownloadsItsUrlToItsFile()
+        {
+            // The download goes through a proxy on loopback, which answers in place of the remote host.
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            IWebProxy saved = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port);
+            string file = "c:\\file.zip";
+            File.Delete(file);
+            try
+            {
+                OpenLog().bitsTest();
+                PumpUntil(() => proxy.Pending());
+                using (TcpClient client = proxy.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    StreamReader reader = new StreamReader(stream);
+                    Assert.Equal("GET http://www.someplace.com/download/file.zip HTTP/1.1", reader.ReadLine());
+                    while (reader.ReadLine() != "")
+                    {
+                    }
+                    byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 3\r\n\r\nzip");
+                    stream.Write(reply, 0, reply.Length);
+                }
+                PumpUntil(() => File.Exists(file) && new FileInfo(file).Length == 3);
+                Assert.Equal("zip", File.ReadAllText(file));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = saved;
+                proxy.Stop();
+                File.Delete(file);
+            }
         }
     }
 }
