@@ -200,7 +200,7 @@ namespace myIPtool.Tests
                 {
                     StreamReader reader = new StreamReader(stream);
                     Assert.Equal("GET http://www.someplace.com/download/file.zip HTTP/1.1", reader.ReadLine());
-                    while (reader.ReadLine() != "")
+                    while (!string.IsNullOrEmpty(reader.ReadLine()))
                     {
                     }
                     byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 3\r\n\r\nzip");
