@@ -613,8 +613,7 @@ namespace myIPtool
         {
             // The chosen path is passed to WebRequest as the remote name. The copy is written to
             // "testfile.avi" in the current directory, and the byte count is shown.
-            dlFileDialog.ShowDialog();
-            if (dlFileDialog.FileName.Length > 0)
+            if (dlFileDialog.ShowDialog() == DialogResult.OK && dlFileDialog.FileName.Length > 0)
             {
                 MessageBox.Show(DownloadFile(dlFileDialog.FileName, "testfile.avi").ToString());
             }
@@ -751,7 +750,8 @@ namespace myIPtool
             }
             catch (Exception)
             {
-                logWindow.Text += " Address not found." + Environment.NewLine;
+                // This runs on the ping worker, so the log is written on the UI thread.
+                logWindow.Invoke((MethodInvoker)delegate { logWindow.Text += " Address not found." + Environment.NewLine; });
                 return null;
             }
         }
@@ -771,8 +771,9 @@ namespace myIPtool
             {
                 packetsRxd++;
                 // "bytes=32" matches the 32-byte payload built in singlePing.
+                // An IPv6 reply has no options, so it shows no TTL.
                 logWindow.Text += "Reply from " + reply.Address.ToString() + ": bytes=32 time="
-                    + reply.RoundtripTime + "ms TTL=" + reply.Options.Ttl + Environment.NewLine;
+                    + reply.RoundtripTime + "ms" + (reply.Options != null ? " TTL=" + reply.Options.Ttl : "") + Environment.NewLine;
             }
             tripTimes.Add(reply.RoundtripTime);
         }
@@ -807,7 +808,7 @@ namespace myIPtool
                     // The worker calls ReportProgress only to run DisplayReply on the UI thread
                     // with the reply just stored in bgReply. The percentage argument is never
                     // read.
-                    pingWorker.ReportProgress(((i / System.Convert.ToInt32(pingCountUpDown.Value)) * 100));
+                    pingWorker.ReportProgress(((i / Math.Max(1, System.Convert.ToInt32(pingCountUpDown.Value))) * 100));
                 }
             }
             else

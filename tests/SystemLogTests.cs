@@ -77,6 +77,14 @@ namespace myIPtool.Tests
             Assert.Contains("Reply from 127.0.0.1: bytes=32 time=", text);
             Assert.Contains("Sent = 4, Received = 4, Lost = 0 (0% loss)", text);
             Assert.Contains("Minimum = 0ms, Maximum = 0ms, Average = 0ms", text);
+
+            // Setting the count to 0 while the first ping of a counted run waits ends the run after that ping.
+            Find<NumericUpDown>(log, "pingCountUpDown").Value = 1;
+            Find<Button>(log, "pingIPbtn").PerformClick();
+            Thread.Sleep(300);
+            Find<NumericUpDown>(log, "pingCountUpDown").Value = 0;
+            PumpUntil(() => log.MainText.Text.Contains("Ping statistics"));
+            Assert.Contains("Sent = 1, Received = 1, Lost = 0 (0% loss)", log.MainText.Text);
         }
 
         [Fact]
@@ -90,8 +98,12 @@ namespace myIPtool.Tests
             Assert.Contains("Sent = 1, Received = 1, Lost = 0 (0% loss)", text);
 
             // A space makes the name invalid, so the resolver refuses it without asking a DNS server.
+            int uiThread = Thread.CurrentThread.ManagedThreadId;
+            bool writtenOffUiThread = false;
+            log.MainText.TextChanged += (s, e) => writtenOffUiThread |= Thread.CurrentThread.ManagedThreadId != uiThread;
             Find<TextBox>(log, "pingURLbox").Text = "no such host";
             text = PingAndWait(log, "pingURLbtn");
+            Assert.False(writtenOffUiThread);
             Assert.Contains(" Address not found.", text);
             Assert.Contains("Sent = 1, Received = 0, Lost = 1 (100% loss)", text);
         }
