@@ -654,8 +654,7 @@ namespace myIPtool
 
         private void pingURLbox_KeyDown(object sender, KeyEventArgs e)
         {
-            // KeyValue 13 is Enter.
-            if ((pingCancelled) && (speedStopped) && (e.KeyValue == 13))
+            if ((pingCancelled) && (speedStopped) && (e.KeyCode == Keys.Enter))
             {
                 logWindow.Text = "Pinging " + pingURLbox.Text + " with 32 bytes of data:" + Environment.NewLine;
                 pingWorker.RunWorkerAsync(pingURLbox.Text);
@@ -683,7 +682,7 @@ namespace myIPtool
 
         private void pingAddressBtn_Click(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyCode == Keys.Enter)
             {
                 myPingAddressBtn_Click();
             }
