@@ -174,7 +174,7 @@ namespace myIPtool
             this.pingAddressControl.Size = new System.Drawing.Size(123, 22);
             this.pingAddressControl.TabIndex = 4;
             this.pingAddressControl.Text = "...";
-            this.pingAddressControl.KeyDown += new System.Windows.Forms.KeyEventHandler(this.pingAddressBtn_Click);
+            this.pingAddressControl.KeyDown += new System.Windows.Forms.KeyEventHandler(this.pingAddressControl_KeyDown);
             // 
             // pingCountUpDown
             // 
@@ -680,7 +680,7 @@ namespace myIPtool
             myPingAddressBtn_Click();
         }
 
-        private void pingAddressBtn_Click(object sender, KeyEventArgs e)
+        private void pingAddressControl_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter)
             {
