@@ -737,15 +737,13 @@ namespace myIPtool
         {
             try
             {
-                PingReply reply;
                 Ping pingSender = new Ping();
                 PingOptions options = new PingOptions();
                 options.DontFragment = true;
                 string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
                 byte[] buffer = Encoding.ASCII.GetBytes(data);
                 int timeout = 120;
-                reply = pingSender.Send(ipAddress, timeout, buffer, options);
-                return reply;
+                return pingSender.Send(ipAddress, timeout, buffer, options);
             }
             catch (Exception)
             {
